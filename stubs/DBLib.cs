@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Npgsql;
 
 namespace cz.belletix.db
@@ -45,6 +46,13 @@ namespace cz.belletix.db
 
 		private NpgsqlCommand CreateCommand(NpgsqlConnection aConnection, string aSql, ParameterCollection aParameters)
 		{
+			// Oracle: SELECT … FROM T A START WITH … CONNECT BY PRIOR A.X = A.Y
+			aSql = Regex.Replace(aSql, @"^\s*SELECT (.+?) FROM (\w+) (\w+)\s+START WITH (.+?)\s+CONNECT BY PRIOR \w+\.(\w+) = \w+\.(\w+)\s*$",
+				"WITH RECURSIVE CONNECT_BY AS (SELECT $3.* FROM $2 $3 WHERE $4 UNION ALL SELECT $3.* FROM $2 $3 JOIN CONNECT_BY ON CONNECT_BY.$5 = $3.$6) SELECT $1 FROM CONNECT_BY $3",
+				RegexOptions.Singleline | RegexOptions.IgnoreCase);
+			// Oracle: TO_DATE(…, 'dd.mm.rrrr')
+			aSql = Regex.Replace(aSql, @"(TO_DATE\('[^']*','[^']*)rrrr", "${1}yyyy", RegexOptions.IgnoreCase);
+
 			NpgsqlCommand command = new NpgsqlCommand(aSql, aConnection);
 			command.Parameters.AddRange(aParameters.Parameters.ToArray());
 			return command;
@@ -77,7 +85,8 @@ namespace cz.belletix.db
 
 		public void AddDateTime(string aName, string aValue)
 		{
-			Parameters.Add(new NpgsqlParameter(aName, DateTime.Parse(aValue, CultureInfo.InvariantCulture)));
+			// Oracle: the date turned into text in the session's date format
+			Parameters.Add(new NpgsqlParameter(aName, DateTime.Parse(aValue, CultureInfo.InvariantCulture).ToString("dd.MM.yyyy")));
 		}
 		#endregion
 	}

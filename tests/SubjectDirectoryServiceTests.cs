@@ -108,6 +108,22 @@ namespace wsSubjectDirectory3.Tests
 			Assert.Equal("OK", Code(response));
 			Assert.Equal(new[] { "3", "4" }, Values(response, "SubjectInfo", "Id").OrderBy(i => i));
 		}
+
+		[Fact]
+		public void GetLocalSubjectSuccessorGivesTheChainInOrder()
+		{
+			XElement response = Call("GetLocalSubjectSuccessor", "<LocalCode>L3</LocalCode>");
+			Assert.Equal("OK", Code(response));
+			Assert.Equal(new[] { "5", "6" }, Values(response, "SubjectInfo", "Id"));
+		}
+
+		[Fact]
+		public void GetUpdatedLocalSubjectsGivesTheLaterOnes()
+		{
+			XElement response = Call("GetUpdatedLocalSubjects", "<Since>2026-12-01T00:00:00</Since>");
+			Assert.Equal("OK", Code(response));
+			Assert.Equal(new[] { "L1" }, response.Elements(mNs + "LocalCode").Select(e => e.Value));
+		}
 		#endregion
 
 		#region Rules
@@ -133,6 +149,9 @@ namespace wsSubjectDirectory3.Tests
 
 			response = Call("SearchSubject", Mask("Surname", "nov*") + Mask("RC", "85*") + "<MaxCount>10</MaxCount>");
 			Assert.Equal(new[] { "Nováková Eva" }, Values(response, "Subject", "Name"));
+
+			response = Call("SearchSubject", Mask("BirthDate", "1980-01-01") + "<MaxCount>10</MaxCount>");
+			Assert.Equal(new[] { "Novák Jan" }, Values(response, "Subject", "Name"));
 		}
 
 		[Fact]
