@@ -42,7 +42,7 @@ http {
 	}
 }
 CONF
-	fastcgi-mono-server4 /applications=/:$SD3 /socket=tcp:127.0.0.1:9000 > $RUN/fastcgi.log 2>&1 &
+	fastcgi-mono-server4 /applications=/:$SD3,/upstream:$ROOT/stubs/upstream /socket=tcp:127.0.0.1:9000 > $RUN/fastcgi.log 2>&1 &
 	PIDS+=($!)
 	nginx -p $RUN -c $RUN/nginx.conf &
 	PIDS+=($!)

@@ -124,6 +124,14 @@ namespace wsSubjectDirectory3.Tests
 			Assert.Equal("OK", Code(response));
 			Assert.Equal(new[] { "L1" }, response.Elements(mNs + "LocalCode").Select(e => e.Value));
 		}
+
+		[Fact]
+		public void SearchLocalSubjectPassesTheSearchOn()
+		{
+			XElement response = Call("SearchLocalSubject", Mask("Name", "a") + Mask("Name", "b") + "<MaxCount>1</MaxCount>");
+			Assert.Equal("WARNING", Code(response));
+			Assert.Single(response.Elements(mNs + "LocalSubjectInfo"));
+		}
 		#endregion
 
 		#region Rules

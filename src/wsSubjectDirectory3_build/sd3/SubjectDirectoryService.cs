@@ -729,6 +729,11 @@ namespace wsSubjectDirectory3
 		}
         #endregion
         #region "Services Init"
+		public SubjectDirectoryService()
+		{
+			this.Url = ConfigurationManager.AppSettings["SubjectDirectoryUrl"];
+		}
+
         protected DBLib DB
         {
             get
