@@ -53,6 +53,7 @@ namespace wsSubjectDirectory3.Tests
 			Assert.Equal(new[] { "Alfa s.r.o." }, Values(response, "Subject", "Name"));
 			Assert.Equal(new[] { "IC", "ResidenceAddress" }, Values(response, "Attribute", "Code"));
 			Assert.Equal("5", (string)response.Element(mNs + "Subject").Element(mNs + "SuccessorId"));
+			Assert.Equal(new[] { "MERGED" }, Values(response, "Subject", "Status"));
 		}
 
 		[Fact]
@@ -72,6 +73,7 @@ namespace wsSubjectDirectory3.Tests
 			XElement response = Call("GetLocalSubject", "<LocalCode>L2</LocalCode>");
 			Assert.Equal("OK", Code(response));
 			Assert.Equal("Nováková Eva", (string)response.Element(mNs + "Subject").Element(mNs + "Name"));
+			Assert.Equal("ACTIVE", (string)response.Element(mNs + "Subject").Element(mNs + "Status"));
 		}
 
 		[Fact]
@@ -99,6 +101,7 @@ namespace wsSubjectDirectory3.Tests
 			Assert.Equal("Nováková Eva", (string)master.Element(mNs + "Name"));
 			Assert.Equal("S-2", (string)master.Element(mNs + "Code"));
 			Assert.Equal("8501010002", (string)master.Element(mNs + "PersonalIdentificationCode"));
+			Assert.Equal("ACTIVE", (string)master.Element(mNs + "Status"));
 		}
 
 		[Fact]
@@ -107,6 +110,7 @@ namespace wsSubjectDirectory3.Tests
 			XElement response = Call("GetLocalSubjectDirectPredecessor", "<LocalCode>L5</LocalCode>");
 			Assert.Equal("OK", Code(response));
 			Assert.Equal(new[] { "3", "4" }, Values(response, "SubjectInfo", "Id").OrderBy(i => i));
+			Assert.Equal(new[] { "MERGED", "MERGED" }, Values(response, "MasterSubject", "Status"));
 		}
 
 		[Fact]
@@ -115,6 +119,7 @@ namespace wsSubjectDirectory3.Tests
 			XElement response = Call("GetLocalSubjectSuccessor", "<LocalCode>L3</LocalCode>");
 			Assert.Equal("OK", Code(response));
 			Assert.Equal(new[] { "5", "6" }, Values(response, "SubjectInfo", "Id"));
+			Assert.Equal(new[] { "MERGED", "ACTIVE" }, Values(response, "MasterSubject", "Status"));
 		}
 
 		[Fact]
@@ -169,6 +174,7 @@ namespace wsSubjectDirectory3.Tests
 			string logFile = XDocument.Load(config).Descendants("add").Single(e => (string)e.Attribute("key") == "LogFilePath").Attribute("value").Value;
 			Call("GetLocalSubject", "<LocalCode>LOG1</LocalCode>");
 			Assert.Contains(">> GetLocalSubject(LocalCode{LOG1}", File.ReadAllText(logFile));
+			Assert.Equal("System.Object[]{anull}", new Logger(logFile, true).ArrayToString(new object[] { "a", null }));
 		}
 		#endregion
 	}

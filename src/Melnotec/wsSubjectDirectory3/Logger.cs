@@ -65,7 +65,7 @@ namespace wsSubjectDirectory3
 				string toReturn = array.GetType().ToString() + "{";
 
 				foreach (object item in array) 
-					toReturn = toReturn + item.ToString();
+					toReturn = toReturn + (item == null ? "null" : item.ToString());
 
 				toReturn = toReturn + "}";
 				return toReturn;

@@ -307,7 +307,7 @@ namespace wsSubjectDirectory3
 					attrRows = dtbSubjectsAttr.Select("CODE = 'SWIFT'");
 					if (attrRows.Length > 0) masterSubject.BankIdentificationCode = attrRows[0]["VALUE"].ToString();
 
-					masterSubject.Status = string.IsNullOrEmpty(row["SUBJECTTYPE"].ToString()) ? "ACTIVE" : "MERGED";
+					masterSubject.Status = string.IsNullOrEmpty(row["SUCCESSORID"].ToString()) ? "ACTIVE" : "MERGED";
 					masterSubject.StatusDate = DateTime.Now;
 
 					masterSubject.PartyType = "Private";
@@ -374,7 +374,7 @@ namespace wsSubjectDirectory3
 					attrRows = dtbSubjectsAttr.Select("CODE = 'SWIFT'");
 					if (attrRows.Length > 0) masterSubject.BankIdentificationCode = attrRows[0]["VALUE"].ToString();
 
-					masterSubject.Status = string.IsNullOrEmpty(row["SUBJECTTYPE"].ToString()) ? "ACTIVE" : "MERGED";
+					masterSubject.Status = string.IsNullOrEmpty(row["SUCCESSORID"].ToString()) ? "ACTIVE" : "MERGED";
 					masterSubject.StatusDate = DateTime.Now;
 
 					masterSubject.PartyType = "Private";
@@ -444,7 +444,7 @@ namespace wsSubjectDirectory3
 					attrRows = dtbSubjectsAttr.Select("CODE = 'SWIFT'");
 					if (attrRows.Length > 0) masterSubject.BankIdentificationCode = attrRows[0]["VALUE"].ToString();
 
-					masterSubject.Status = string.IsNullOrEmpty(row["SUBJECTTYPE"].ToString()) ? "ACTIVE" : "MERGED";
+					masterSubject.Status = string.IsNullOrEmpty(row["SUCCESSORID"].ToString()) ? "ACTIVE" : "MERGED";
 					masterSubject.StatusDate = DateTime.Now;
 
 					masterSubject.PartyType = "Private";
@@ -639,7 +639,7 @@ namespace wsSubjectDirectory3
 					subject.ValidTo = new DateTime(2999, 1, 1);
 					subject.ValidToSpecified = true;
 					subject.LastUpdateSpecified = !(row["LASTUPDATE"] == DBNull.Value);
-					subject.Status = string.IsNullOrEmpty(row["SUBJECTTYPE"].ToString()) ? "ACTIVE" : "MERGED";
+					subject.Status = string.IsNullOrEmpty(row["SUCCESSORID"].ToString()) ? "ACTIVE" : "MERGED";
 					subject.StatusDate = DateTime.Now;
 					if (subject.LastUpdateSpecified) subject.LastUpdate = Convert.ToDateTime(row["LASTUPDATE"]);
 					subject.Attribute = GetSubjectAttributes(row);
