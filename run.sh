@@ -2,7 +2,7 @@
 # ./run.sh start | test — builds wsSubjectDirectory3 and serves it: PostgreSQL, fastcgi-mono-server4, nginx on 127.0.0.1:8085.
 set -eu
 ROOT=$(cd "$(dirname "$0")" && pwd)
-SD3=$ROOT/src/wsSubjectDirectory3_build/sd3
+APP=$ROOT/src/Melnotec/wsSubjectDirectory3
 RUN=/tmp/wsSubjectDirectory3
 PIDS=()
 
@@ -16,7 +16,7 @@ database() {
 	if [ "$1" = anew ]; then psql_admin -c "DROP DATABASE IF EXISTS sd3"; fi
 	if [ -z "$(psql_admin -c "SELECT 1 FROM pg_database WHERE datname = 'sd3'")" ]; then
 		psql_admin -c "CREATE DATABASE sd3 OWNER sd3"
-		PGPASSWORD=sd3 psql -q -h 127.0.0.1 -U sd3 sd3 -f "$SD3/schema.sql"
+		PGPASSWORD=sd3 psql -q -h 127.0.0.1 -U sd3 sd3 -f "$APP/schema.sql"
 		if [ "$1" = anew ]; then PGPASSWORD=sd3 psql -q -h 127.0.0.1 -U sd3 sd3 -f "$ROOT/tests/data.sql"; fi
 	fi
 }
@@ -32,7 +32,7 @@ http {
 	access_log off;
 	server {
 		listen 127.0.0.1:8085;
-		root $SD3;
+		root $APP;
 		location / {
 			fastcgi_pass 127.0.0.1:9000;
 			include /etc/nginx/fastcgi_params;
@@ -42,7 +42,7 @@ http {
 	}
 }
 CONF
-	fastcgi-mono-server4 /applications=/:$SD3,/upstream:$ROOT/stubs/upstream /socket=tcp:127.0.0.1:9000 > $RUN/fastcgi.log 2>&1 &
+	fastcgi-mono-server4 /applications=/:$APP,/upstream:$ROOT/stubs/upstream /socket=tcp:127.0.0.1:9000 > $RUN/fastcgi.log 2>&1 &
 	PIDS+=($!)
 	nginx -p $RUN -c $RUN/nginx.conf &
 	PIDS+=($!)
@@ -55,7 +55,7 @@ CONF
 	return 1
 }
 
-dotnet build "$SD3" -v q -nologo
+dotnet build "$APP" -v q -nologo
 case "${1:-}" in
 	start)
 		database keep

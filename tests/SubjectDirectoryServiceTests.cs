@@ -170,7 +170,7 @@ namespace wsSubjectDirectory3.Tests
 		[Fact]
 		public void CallIsLogged()
 		{
-			string config = Path.Combine(AppContext.BaseDirectory, "../../../../src/wsSubjectDirectory3_build/sd3/Web.config");
+			string config = Path.Combine(AppContext.BaseDirectory, "../../../../src/Melnotec/wsSubjectDirectory3/Web.config");
 			string logFile = XDocument.Load(config).Descendants("add").Single(e => (string)e.Attribute("key") == "LogFilePath").Attribute("value").Value;
 			Call("GetLocalSubject", "<LocalCode>LOG1</LocalCode>");
 			Assert.Contains(">> GetLocalSubject(LocalCode{LOG1}", File.ReadAllText(logFile));
