@@ -75,7 +75,7 @@ namespace wsSubjectDirectory3
 			{
 				if (String.IsNullOrEmpty(Identifier.Value))
 				{
-					return GetStatus(StatusCode.ERROR, "Není zadán Identifikátor");;
+					return GetStatus(StatusCode.ERROR, "Není zadán Identifikátor");
 				}
 
 
@@ -121,7 +121,7 @@ namespace wsSubjectDirectory3
 			{
 				if (String.IsNullOrEmpty(LocalCode))
 				{
-					return GetStatus(StatusCode.ERROR, "Není zadán LocalCode"); ;
+					return GetStatus(StatusCode.ERROR, "Není zadán LocalCode");
 				}
 
 				SearchMask search = new SearchMask();
@@ -747,12 +747,12 @@ namespace wsSubjectDirectory3
             }
         }
 
-        protected bool mLogging
+        protected bool Logging
         {
             get { return ConfigurationManager.AppSettings["Logging"] == "1"; }
         }
 
-        protected string mLogFilePath
+        protected string LogFilePath
         {
             get { return ConfigurationManager.AppSettings["LogFilePath"]; }
         }
@@ -761,7 +761,7 @@ namespace wsSubjectDirectory3
         {
             get
             {
-                if (mLog == null) mLog = new Logger(mLogFilePath, mLogging);
+                if (mLog == null) mLog = new Logger(LogFilePath, Logging);
                 return mLog;
             }
         }
